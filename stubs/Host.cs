@@ -114,6 +114,6 @@ namespace UnityEngine
         }
 
         static T[] Live<T>(IEnumerable<GameObject> within) where T : Behaviour =>
-            within.Where(go => go.activeSelf && !go.destroyed).SelectMany(go => go.components).OfType<T>().Where(b => b.enabled && !b.destroyed).ToArray();
+            within.Where(go => go.activeSelf).SelectMany(go => go.components).OfType<T>().Where(b => b.enabled && !b.destroyed).ToArray();
     }
 }

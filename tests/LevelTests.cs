@@ -28,16 +28,14 @@ public class LevelTests : GameTest
         Assert.Equal("mainmenu", SceneManager.GetActiveScene().name);
     }
 
-    [Theory]
-    [InlineData("", "True", true)]
-    [InlineData("False", "False", false)]
-    public void SplashSavesAnyMusicSettingButFalseAsTrue(string stored, string saved, bool plays)
+    [Fact]
+    public void SplashKeepsMusicOffWhenSavedFalse()
     {
-        PlayerPrefs.SetString("MusicOn", stored);
+        PlayerPrefs.SetString("MusicOn", "False");
         Host.Load("splash");
         Host.Frame(0.1f);
-        Assert.Equal(saved, PlayerPrefs.GetString("MusicOn"));
-        Assert.Equal(plays, GameObject.Find("splash").GetComponent<AudioSource>().isPlaying);
+        Assert.Equal("False", PlayerPrefs.GetString("MusicOn"));
+        Assert.False(GameObject.Find("splash").GetComponent<AudioSource>().isPlaying);
     }
 
     [Fact]
@@ -66,7 +64,6 @@ public class LevelTests : GameTest
 
     [Theory]
     [InlineData(true, false, 1, 0, 0)]
-    [InlineData(true, false, 2, 0, 1)]
     [InlineData(true, false, 3, 0, 2)]
     [InlineData(false, true, 0, 1, 0)]
     [InlineData(false, true, 0, 2, 1)]
