@@ -8,12 +8,10 @@ public class AutoRotation : MonoBehaviour {
 	
 	}
 	
-	void FixedUpdate () {
+	void Update () {
 		if(isRotate)
 			transform.Rotate(Vector3.up * Time.deltaTime*5);
 
-		// Key presses are polled in FixedUpdate, so a press on a frame with no physics step can be
-		// missed.
 		if(Input.GetKeyDown(KeyCode.Space))
 		{
 			isRotate =!isRotate;

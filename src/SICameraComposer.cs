@@ -38,7 +38,7 @@ public class SICameraComposer : MonoBehaviour
 		if(Screen.width != width || Screen.height != height) //Resizing if the resolution has changed
 			Resize();
 
-		if(Input.GetKey(KeyCode.Space))
+		if(Input.GetKeyDown(KeyCode.Space))
 		{
 			// Saved two folders above the data path, so in a player build the location depends on
 			// the install layout.

@@ -83,6 +83,7 @@ namespace UnityEngine
                 foreach (var b in Live<MonoBehaviour>(new[] { cam.gameObject }))
                     b.Send("OnPostRender");
             }
+            Camera.current = null;
             Input.EndFrame();
         }
 
@@ -113,7 +114,7 @@ namespace UnityEngine
                 b.Send(message);
         }
 
-        static T[] Live<T>(IEnumerable<GameObject> within) where T : Behaviour =>
+        internal static T[] Live<T>(IEnumerable<GameObject> within) where T : Behaviour =>
             within.Where(go => go.activeSelf).SelectMany(go => go.components).OfType<T>().Where(b => b.enabled && !b.destroyed).ToArray();
     }
 }

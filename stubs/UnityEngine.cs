@@ -4,6 +4,7 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.Linq;
 using System.Reflection;
 
 namespace UnityEngine
@@ -351,8 +352,9 @@ namespace UnityEngine
 
     public class Camera : Behaviour
     {
-        /// <summary>The camera rendering now, or the last one that rendered.</summary>
+        /// <summary>The camera rendering now; null outside rendering.</summary>
         public static Camera current;
+        public static Camera main => Host.Live<Camera>(Host.objects).FirstOrDefault(c => c.gameObject.tag == "MainCamera");
         public RenderTexture targetTexture;
         public float aspect;
     }

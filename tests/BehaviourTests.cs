@@ -61,13 +61,15 @@ public class BehaviourTests : GameTest
     }
 
     [Fact]
-    public void LookAtCameraTurnsOnlyAboutTheVerticalAxisToTheLastRenderedCamera()
+    public void LookAtCameraTurnsOnlyAboutTheVerticalAxisToTheMainCamera()
     {
         var sign = Make<LookAtCameraBehaviour>("sign");
+        var camera = Make<Camera>("camera");
+        camera.transform.localPosition = new Vector3(0, 5, -10);
         Host.Frame(0.1f);
         Assert.Equal(0, sign.transform.eulerAngles.sqrMagnitude);
-        Make<Camera>("camera").transform.localPosition = new Vector3(0, 5, -10);
-        Scenes.Run(0.2f);
+        camera.gameObject.tag = "MainCamera";
+        Host.Frame(0.1f);
         Assert.Equal(180, sign.transform.eulerAngles.y, 3);
         Assert.Equal(0, sign.transform.eulerAngles.x);
     }

@@ -20,7 +20,6 @@ public abstract class GameTest
         Input.ResetInputAxes();
         Application.isEditor = false;
         Time.timeScale = AudioListener.volume = 1;
-        Camera.current = null;
         Screen.width = 1920;
         GL.drawn.Clear();
         MainMenuScript.levelSelection = MainMenuScript.levelSelection1 = false;
