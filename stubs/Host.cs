@@ -78,12 +78,8 @@ namespace UnityEngine
                     Step(r);
             Send("LateUpdate");
             foreach (var cam in Live<Camera>(objects))
-            {
-                Camera.current = cam;
                 foreach (var b in Live<MonoBehaviour>(new[] { cam.gameObject }))
                     b.Send("OnPostRender");
-            }
-            Camera.current = null;
             Input.EndFrame();
         }
 

@@ -352,8 +352,6 @@ namespace UnityEngine
 
     public class Camera : Behaviour
     {
-        /// <summary>The camera rendering now; null outside rendering.</summary>
-        public static Camera current;
         public static Camera main => Host.Live<Camera>(Host.objects).FirstOrDefault(c => c.gameObject.tag == "MainCamera");
         public RenderTexture targetTexture;
         public float aspect;
