@@ -6,10 +6,10 @@ public class adsShow : MonoBehaviour {
 	void Awake () {
 
 		// IDs must be set before Initialize, which reads them.
-		var testing  = AdsManager.SharedObject();
-		testing.admobIntertitialID = "ADMOB_INTERSTITIAL_ID";
-		testing.UnityAdsId = "UNITY_ADS_GAME_ID";
-		testing.Initialize ();
+		var manager = AdsManager.SharedObject();
+		manager.admobIntertitialID = "ADMOB_INTERSTITIAL_ID";
+		manager.UnityAdsId = "UNITY_ADS_GAME_ID";
+		manager.Initialize ();
 
 	}
 
