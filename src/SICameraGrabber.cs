@@ -47,7 +47,7 @@ public class SICameraGrabber : MonoBehaviour {
 		GetComponent<Camera>().targetTexture = renderTexture;
 		// Square aspect keeps each face undistorted even though the target matches the screen
 		// size.
-		GetComponent<Camera> ().aspect = (float)1;
+		GetComponent<Camera> ().aspect = 1f;
 			
 		var cameraComposer = gameObject.GetComponentInParent<SICameraComposer>();
 		if (cameraComposer != null) {
