@@ -62,7 +62,7 @@ public class gameController : MonoBehaviour
 
     private AdsManager manager = AdsManager.SharedObject();
 
-    /////// Start is called before the first frame update
+    // Start is called before the first frame update
     void Start()
     {
         // A prior pause can leave timeScale near zero across a scene load, which would freeze the
